@@ -94,6 +94,7 @@ namespace Technetium
 			this.inputBox.TextChanged += new System.EventHandler(this.inputBox_TextChanged);
 			this.inputBox.MouseUp += new System.Windows.Forms.MouseEventHandler(this.inputBox_MouseUp);
 			this.inputBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.inputBox_MouseMove);
+			this.inputBox.CursorChanged += new System.EventHandler(this.inputBox_CursorChanged);
 			// 
 			// label1
 			// 
