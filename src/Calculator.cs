@@ -84,8 +84,11 @@ namespace Technetium
 		public decimal formula(string str)
 		{
 			text = Strings.StrConv(str, VbStrConv.Narrow, 0).ToLower();
-			// Text left after the expression is not checked, so "1+2)" gives 3.
 			decimal temp=formula_value1(0);
+
+			skipspace();
+			if(text.Length > 0)
+				throw new DivideByZeroException();
 
 			return temp;
 		}
@@ -147,7 +150,6 @@ namespace Technetium
 					skip(1);
 
 					decimal i = formula_value3(t);
-					i *= formula_value3(t);
 
 					if(i==(decimal)0.0)
 						throw new DivideByZeroException();		//0除算例外
@@ -175,7 +177,7 @@ namespace Technetium
 			{
 				skip(1);
 
-				decimal n = (formula_value3(t) != (decimal)0.0) ? 1.0m : 0.0m;
+				decimal n = (formula_value3(t) == (decimal)0.0) ? 1.0m : 0.0m;
 				return (decimal)n;
 			}
 			else if(getfirstchar() == '(')
