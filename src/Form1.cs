@@ -90,6 +90,7 @@ namespace Technetium
 			this.inputBox.TabIndex = 0;
 			this.inputBox.Text = "ここに式を入力してください";
 			this.inputBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.inputBox_KeyDown);
+			this.inputBox.KeyUp += new System.Windows.Forms.KeyEventHandler(this.inputBox_KeyUp);
 			this.inputBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.inputBox_MouseDown);
 			this.inputBox.TextChanged += new System.EventHandler(this.inputBox_TextChanged);
 			this.inputBox.MouseUp += new System.Windows.Forms.MouseEventHandler(this.inputBox_MouseUp);
@@ -386,6 +387,11 @@ namespace Technetium
 		}
 
 		private void inputBox_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		{
+			SelectedUpdateCalc();
+		}
+
+		private void inputBox_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			SelectedUpdateCalc();
 		}
