@@ -73,7 +73,7 @@ namespace Technetium
 			if(m.Success)
 			{
 				skip(m.Value.Length);
-				return Decimal.Parse(m.Value);
+				return Decimal.Parse(m.Value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			// Errors of every kind use this exception type, and the caller catches them all.
@@ -83,7 +83,7 @@ namespace Technetium
 		// 渡された文字を計算して結果を返す
 		public decimal formula(string str)
 		{
-			text = Strings.StrConv(str, VbStrConv.Narrow, 0).ToLower();
+			text = Strings.StrConv(str, VbStrConv.Narrow, 0).ToLowerInvariant();
 			decimal temp=formula_value1(0);
 
 			skipspace();

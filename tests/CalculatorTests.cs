@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Technetium;
 using Xunit;
 
@@ -26,6 +27,22 @@ namespace Technetium.Tests
 		public void PiIsTheConstant()
 		{
 			Assert.Equal(Math.PI, (double)new Calculator().formula("PI"), 12);
+		}
+
+		[Fact]
+		public void ReadsTheSameUnderAnotherCulture()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+			try
+			{
+				Assert.Equal(2.25m, new Calculator().formula("SQU 1.5"));
+				Assert.Equal(0m, new Calculator().formula("SIN 0"));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Theory]
