@@ -203,7 +203,7 @@ namespace Technetium
 			else if(text.StartsWith("pi"))
 			{
 				skip(2);
-				return new decimal(1102470953, 185874565, 1703060790, false, 28);
+				return 3.1415926535897932384626433833m;
 			}
 			else if(text.StartsWith("sqr"))
 			{
