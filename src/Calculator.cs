@@ -140,7 +140,7 @@ namespace Technetium
 
 					decimal i = formula_value3(t);
 					
-					if(i == (decimal)0.0)
+					if(i == 0)
 						throw new DivideByZeroException();		//0除算例外
 
 					a /= i;
@@ -151,7 +151,7 @@ namespace Technetium
 
 					decimal i = formula_value3(t);
 
-					if(i==(decimal)0.0)
+					if(i==0)
 						throw new DivideByZeroException();		//0除算例外
 
 					a %= i;
@@ -177,8 +177,7 @@ namespace Technetium
 			{
 				skip(1);
 
-				decimal n = (formula_value3(t) == (decimal)0.0) ? 1.0m : 0.0m;
-				return (decimal)n;
+				return (formula_value3(t) == 0) ? 1.0m : 0.0m;
 			}
 			else if(getfirstchar() == '(')
 			{
@@ -216,12 +215,12 @@ namespace Technetium
 			{
 				skip(3);
 				decimal n=formula_value3(t);
-				return (decimal)n*n;
+				return n*n;
 			}
 			else if(text.StartsWith("rcp"))
 			{
 				skip(3);
-				return 1.0m/(decimal)formula_value3(t);
+				return 1.0m/formula_value3(t);
 			}
 			else if(text.StartsWith("exp"))
 			{
