@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 
-#pragma warning disable 169
-
 namespace Technetium
 {
 	/// <summary>
